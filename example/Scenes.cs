@@ -183,6 +183,7 @@ public class WaterScene : Scene
 
 	public WaterScene()
 	{
+		Make<LocalizationManager>("Localization", null);
 		mainCamera = Make<Camera>("Main Camera", null);
 		mainCamera.gameObject.tag = "MainCamera";
 		mainCamera.transform.localPosition = new Vector3(0, 0, -20);
