@@ -21,6 +21,18 @@ public class LibraryTests : EngineTest
 	}
 
 	[Fact]
+	public void TweenCurvesEaseFromStartToEndAndElasticOvershoots()
+	{
+		Assert.Equal(0.875f, TweenUtils.CubicEaseOut(0, 1, 0.5f), 4);
+		Assert.Equal(3f, TweenUtils.CubicEaseOut(1, 3, 1), 4);
+		Assert.Equal(0.0625f, TweenUtils.CubicEaseInOut(0, 1, 0.25f), 4);
+		Assert.Equal(0.9375f, TweenUtils.CubicEaseInOut(0, 1, 0.75f), 4);
+		Assert.Equal(0f, TweenUtils.Elastic(0, 1, 0, 2));
+		Assert.Equal(1.25f, TweenUtils.Elastic(0, 1, 0.2f, 2), 4);
+		Assert.Equal(1f, TweenUtils.Elastic(0, 1, 2, 2));
+	}
+
+	[Fact]
 	public void Md5SumGivesTheKnownDigest()
 	{
 		Assert.Equal("900150983cd24fb0d6963f7d28e17f72", MD5Wrapper.Md5Sum("abc"));

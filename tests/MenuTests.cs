@@ -134,6 +134,21 @@ public class MenuTests : EngineTest
 	}
 
 	[Fact]
+	public void ALongScrollDownOpensTheZoomedStatsAndAScrollBackShowsTheMenu()
+	{
+		Transform camera = menu.mainCamera.transform;
+		host.Do("wait 1", "scroll 50 0.5", "wait 2");
+		Assert.False(menu.flow.showingStats);
+		host.Do("scroll 400 1", "wait 2");
+		Assert.True(menu.flow.showingStats);
+		Assert.Equal(-7f, camera.localPosition.z, 2);
+		Assert.Equal(2f, menu.blob.blobScale, 2);
+		host.Do("scroll -700 1", "wait 2");
+		Assert.False(menu.flow.showingStats);
+		Assert.Equal(-20f, camera.localPosition.z, 2);
+	}
+
+	[Fact]
 	public void InstructionsShowInTheirSizeRangeOnceAndResetAtTheMenu()
 	{
 		Instruction[] steps = menu.instructions.instructions;
