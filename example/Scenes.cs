@@ -22,8 +22,7 @@ public class Scene
 
 	protected T Make<T>(string name, Transform parent, params Type[] more) where T : Component
 	{
-		T c = Make(name, parent, more).AddComponent<T>();
-		return c;
+		return Make(name, parent, more).AddComponent<T>();
 	}
 
 	protected RectTransform Rect(Component c, float x, float y, float width, float height)
