@@ -128,10 +128,10 @@ namespace UnityEngine
 			if (isActive) Send("OnEnable");
 		}
 
-		static Dictionary<string, MethodInfo> methods = new Dictionary<string, MethodInfo>();
+		static Dictionary<(Type, string), MethodInfo> methods = new Dictionary<(Type, string), MethodInfo>();
 		internal void Send(string message)
 		{
-			string key = GetType().FullName + "." + message;
+			(Type, string) key = (GetType(), message);
 			MethodInfo m;
 			if (!methods.TryGetValue(key, out m))
 			{
