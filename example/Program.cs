@@ -28,7 +28,11 @@ public class Host
 		for (int i = 0; i < args.Length; i++)
 		{
 			if (args[i] == "--scene") scene = args[++i];
-			else if (args[i] == "--language") Application.systemLanguage = (SystemLanguage)Enum.Parse(typeof(SystemLanguage), args[++i], true);
+			else if (args[i] == "--language")
+			{
+				SystemLanguage language;
+				Application.systemLanguage = Enum.TryParse(args[++i], true, out language) ? language : SystemLanguage.Unknown;
+			}
 			else input = args[i];
 		}
 		if (input == null)
@@ -84,6 +88,13 @@ public class Host
 			case "key":
 				Input.PressKey((KeyCode)Enum.Parse(typeof(KeyCode), w[1]));
 				return Frame();
+			case "slider":
+				if (frame == 0 && !Frame()) return false; // a slider moves once the scene has started
+				UISliderHelper helper = menu.sliders[(int)Enum.Parse(typeof(SliderMode), w[1])];
+				Slider slider = helper.GetComponent<Slider>();
+				slider.value = F(w[2]);
+				helper.SetValue(slider.value);
+				return true;
 			case "difficulty": menu.flow.OnDifficultyChange(F(w[1])); return true;
 			case "duration": menu.flow.OnDurationChange(F(w[1])); return true;
 			case "instructions": menu.flow.OnInstructionsChange(w[1] == "on"); return true;
