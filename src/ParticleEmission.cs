@@ -16,7 +16,7 @@ public class ParticleEmission : MonoBehaviour {
 	}
 
 	void Update() {
-		if (TouchSensor.Instance.isTouching && TouchSensor.Instance.isGood) {
+		if (TouchSensor.Instance.isGood) {
 			size += growSpeed * Time.deltaTime;
 		} else {
 			size = Mathf.Max(0f, size - shrinkSpeed * Time.deltaTime);
