@@ -41,6 +41,7 @@ public class Buoyancy : MonoBehaviour
     public AudioSource ropeSnapAudio;
 
     List<TouchDrag> ropes = new List<TouchDrag>();
+    float ropeStress = 0f;
 	
     private float origDrag = 0;
     private float origAngularDrag = 0;
@@ -111,6 +112,7 @@ public class Buoyancy : MonoBehaviour
                     maxStress = Mathf.Max(maxStress, td.stress);
                 }
                 
+                ropeStress = maxStress;
                 if(ropeStressAudio) {
                     ropeStressAudio.volume = maxStress;
                 }
@@ -140,8 +142,8 @@ public class Buoyancy : MonoBehaviour
 			
             if (useRopes) {
                 // Bubbles follow rope stress: 30 per second at full stress.
-                particleSystem.enableEmission = ropeStressAudio.volume > 0f;
-                particleSystem.emissionRate = ropeStressAudio.volume * 30f;
+                particleSystem.enableEmission = ropeStress > 0f;
+                particleSystem.emissionRate = ropeStress * 30f;
             } else {
                 Vector3 bMove = Vector3.zero;
                 particleSystem.enableEmission = false;

@@ -162,7 +162,7 @@ public class LocalizationManager : MonoBehaviour {
     IEnumerator LoadRawImageCo(RawImage t, string v)
     {
         string url = v;
-        if (!url.Contains("http://"))
+        if (!url.Contains("http://") && !url.Contains("https://"))
         {
             url = Application.streamingAssetsPath + "/" + v;
         }
@@ -182,8 +182,9 @@ public class LocalizationManager : MonoBehaviour {
             yield break;
         }
 
-        if(t != null && www.texture != null) {
-        	t.texture = www.textureNonReadable;
+        Texture2D texture = t != null ? www.textureNonReadable : null;
+        if(texture != null) {
+        	t.texture = texture;
         }
     }
 

@@ -26,6 +26,7 @@ public static class MD5Wrapper
         // hash the bytes
         MD5CryptoServiceProvider md5 = new MD5CryptoServiceProvider();
         byte[] hashBytes = md5.ComputeHash(bytes);
+        md5.Dispose();
 
         // Convert the hashed bytes to a string (base 16)
         string hashString = string.Empty;

@@ -1,5 +1,8 @@
 using System;
 using System.IO;
+using System.Net;
+using System.Net.Sockets;
+using System.Threading.Tasks;
 using UnityEngine;
 using UnityEngine.Events;
 using UnityEngine.UI;
@@ -90,7 +93,7 @@ public class LocalizationTests : EngineTest
 	}
 
 	[Fact]
-	public void LoadRawImageSetsTheTextureOrReportsAMissingFile()
+	public void LoadRawImageSetsTheTextureReportsAMissingFileAndFetchesASecureAddress()
 	{
 		LocalizationManager lm = Make<LocalizationManager>();
 		RawImage image = Make<RawImage>();
@@ -104,8 +107,15 @@ public class LocalizationTests : EngineTest
 		Console.SetOut(log);
 		lm.LoadRawImage(image, "missing.png");
 		Frames(0.05f);
+		TcpListener server = new TcpListener(IPAddress.Loopback, 0);
+		server.Start();
+		Task<bool> asked = server.AcceptTcpClientAsync().ContinueWith(c => { c.Result.Close(); return true; });
+		lm.LoadRawImage(image, "https://localhost:" + ((IPEndPoint)server.LocalEndpoint).Port + "/remote.png");
+		Frames(0.05f);
+		server.Stop();
 		Console.SetOut(stdout);
 		Assert.Same(before, image.texture);
 		Assert.Contains("missing.png", log.ToString());
+		Assert.True(asked.Wait(5000));
 	}
 }
