@@ -70,10 +70,8 @@ public class Buoyancy : MonoBehaviour
 
     void Update ()
     {
-        float v1 = surface;
-        float v3 = transform.position.y;
         // Submersion fraction: 0 at the surface, full at half a unit below it.
-        float volume = Mathf.Clamp01((v1 - v3) * 2f);
+        float volume = Mathf.Clamp01((surface - transform.position.y) * 2f);
 		
         if (volume > 0f) {
             Touch[] ts = Input.touches;
@@ -85,16 +83,16 @@ public class Buoyancy : MonoBehaviour
                         // ignored.
                         if(ropes.FindIndex(x => {return x.touchID == ts[i].fingerId;}) < 0) {
                             if(checkHit) {
-                                bool flag = false;
+                                bool hitSelf = false;
 
                                 Ray r = Camera.main.ScreenPointToRay(ts[i].position);
                                 RaycastHit rh;
                                 if(Physics.Raycast(r, out rh)) {
-                                    flag = rh.transform == transform;
+                                    hitSelf = rh.transform == transform;
                                 }
                                 // With checkHit, a rope starts only if the touch ray first hits
                                 // this object.
-                                if(!flag) continue;
+                                if(!hitSelf) continue;
                             }
 
                             ropes.Add(new TouchDrag(ts[i], rigidbody, ropeSpring, ropeDamper, centerAnchor));
@@ -133,9 +131,7 @@ public class Buoyancy : MonoBehaviour
 
     void FixedUpdate ()
     {
-        float v1 = surface;
-        float v3 = transform.position.y;
-        float volume = Mathf.Clamp01((v1 - v3) * 2f);
+        float volume = Mathf.Clamp01((surface - transform.position.y) * 2f);
 		
         if (volume > 0f) {
             Touch[] ts = Input.touches;
@@ -200,11 +196,11 @@ public class Buoyancy : MonoBehaviour
             particleSystem.enableEmission = true;
         }
 
-        float v = 0f;
+        float bubbleVolume = 0f;
         if(particleSystem.enableEmission) {
-            v = particleSystem.emissionRate / 30f;
+            bubbleVolume = particleSystem.emissionRate / 30f;
         }
         // Bubble sound fades toward the emission level at 1 unit per second.
-        audioSource.volume = Mathf.MoveTowards(audioSource.volume, v, Time.deltaTime);
+        audioSource.volume = Mathf.MoveTowards(audioSource.volume, bubbleVolume, Time.deltaTime);
     }
 }

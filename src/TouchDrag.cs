@@ -99,12 +99,12 @@ public class TouchDrag {
 
 				if(speedHistory.isFull) {
 
-					bool flag = true;
+					bool inRadius = true;
 
 					// Beyond 0.5 local units from the target the rope slackens and stress builds
 					// at full rate.
 					if(checkRadius && target.InverseTransformPoint(this.transform.position).magnitude > 0.5f) {
-						flag = false;
+						inRadius = false;
 
 						jointSpring = Mathf.MoveTowards(jointSpring, 0f, Time.deltaTime * spring);
 						stress = Mathf.MoveTowards(stress, 1f, Time.deltaTime);
@@ -121,7 +121,7 @@ public class TouchDrag {
 						}
 					} else if(-speedHistory.average < minSpeed) {
 						stress = Mathf.MoveTowards(stress, 1f, Time.deltaTime * 0.5f);
-					} else if(flag){
+					} else if(inRadius){
 						stress = Mathf.MoveTowards(stress, 0f, Time.deltaTime);
 					}
 
