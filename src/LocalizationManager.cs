@@ -131,16 +131,16 @@ public class LocalizationManager : MonoBehaviour {
         }
 
         // FindObjectsOfTypeAll also reaches inactive objects, so hidden UI is localized too.
-        UILocalizer[] tmp = (UILocalizer[])Resources.FindObjectsOfTypeAll(typeof(UILocalizer));
-        foreach (UILocalizer t in tmp)
+        UILocalizer[] localizers = (UILocalizer[])Resources.FindObjectsOfTypeAll(typeof(UILocalizer));
+        foreach (UILocalizer localizer in localizers)
         {
-            AddError(t.UpdateLocalization());
+            AddError(localizer.UpdateLocalization());
         }
 
-        LocalizationLayout[] a = Resources.FindObjectsOfTypeAll<LocalizationLayout>();
-        for (int i = 0; i < a.Length; i++)
+        LocalizationLayout[] layouts = Resources.FindObjectsOfTypeAll<LocalizationLayout>();
+        for (int i = 0; i < layouts.Length; i++)
         {
-            a[i].DoLayout();
+            layouts[i].DoLayout();
         }
 
         // Errors do not roll back; the strings parsed so far stay in use, but onLoadComplete is
@@ -155,16 +155,16 @@ public class LocalizationManager : MonoBehaviour {
         return true;
     }
 	
-	public void LoadRawImage(RawImage t, string v) {
-		StartCoroutine(LoadRawImageCo(t, v));
+	public void LoadRawImage(RawImage image, string path) {
+		StartCoroutine(LoadRawImageCo(image, path));
 	}
 
-    IEnumerator LoadRawImageCo(RawImage t, string v)
+    IEnumerator LoadRawImageCo(RawImage image, string path)
     {
-        string url = v;
+        string url = path;
         if (!url.Contains("http://") && !url.Contains("https://"))
         {
-            url = Application.streamingAssetsPath + "/" + v;
+            url = Application.streamingAssetsPath + "/" + path;
         }
 
         WWW www = new WWW(url);
@@ -182,9 +182,9 @@ public class LocalizationManager : MonoBehaviour {
             yield break;
         }
 
-        Texture2D texture = t != null ? www.textureNonReadable : null;
+        Texture2D texture = image != null ? www.textureNonReadable : null;
         if(texture != null) {
-        	t.texture = texture;
+        	image.texture = texture;
         }
     }
 
@@ -192,17 +192,17 @@ public class LocalizationManager : MonoBehaviour {
     {
         // Trims every line and drops leading blank lines, so XML indentation does not reach the
         // shown text.
-        string[] a = source.Split('\n');
-        string r = string.Empty;
-        for (int i = 0; i < a.Length; i++)
+        string[] lines = source.Split('\n');
+        string result = string.Empty;
+        for (int i = 0; i < lines.Length; i++)
         {
-            if (!string.IsNullOrEmpty(r))
+            if (!string.IsNullOrEmpty(result))
             {
-                r += "\n";
+                result += "\n";
             }
-            r += a[i].Trim();
+            result += lines[i].Trim();
         }
-        return r.Trim();
+        return result.Trim();
     }
 
     string GetAttribute(XmlNode node, string attrib)
