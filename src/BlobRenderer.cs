@@ -103,7 +103,7 @@ public class BlobRenderer : MonoBehaviour {
 
 		camera.targetTexture = texture;
 		// Aspect follows the downsampled size, not the screen size.
-		camera.aspect = (float)w / (float)h;
+		camera.aspect = (float)w / h;
 	}
 
 	public Color gradientColor{

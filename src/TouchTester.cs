@@ -129,7 +129,6 @@ public class TouchTester : MonoBehaviour
 			}
 		}
 
-		bool goodNow = goodPace && goodPause && goodMove;
 		rainbowTime -= Time.deltaTime;
 		if (rainbowTime < 0)
 		{
@@ -145,7 +144,7 @@ public class TouchTester : MonoBehaviour
 		
 		// goodness moves by at most 1/fadeTime per second, so a full change of background colour
 		// takes fadeTime seconds.
-		goodness = Mathf.MoveTowards(goodness, goodNow ? 1 : 0, Time.deltaTime / fadeTime);
+		goodness = Mathf.MoveTowards(goodness, allGood ? 1 : 0, Time.deltaTime / fadeTime);
 		camera.backgroundColor = Color.Lerp(badColor, goodColor, goodness);
 
 		if (helper)

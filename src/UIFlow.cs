@@ -157,7 +157,6 @@ public class UIFlow : MonoBehaviour {
 
         bool doMove = false;
         float normPos = scrollRect.verticalNormalizedPosition;
-        float myPos = (1-normPos) * scrollRect.content.sizeDelta.y;
 
         // Normalized scroll position where the about button sits; 1136 is subtracted as the
         // visible viewport height. If content height equals 1136 the divisor is zero.
@@ -246,8 +245,7 @@ public class UIFlow : MonoBehaviour {
 
         if (!showMenu)
         {
-            // The ternary is always 1 here because showMenu is false in this branch.
-            zoom = Mathf.MoveTowards(zoom, showMenu ? 0 : 1, Time.deltaTime * 1);
+            zoom = Mathf.MoveTowards(zoom, 1, Time.deltaTime);
         }
         else
         {
@@ -264,14 +262,14 @@ public class UIFlow : MonoBehaviour {
 
         if (text)
         {
-            Color baseColor2 = textBright;
+            Color targetColor = textBright;
             // Dark text is used over a light gradient while the particles are still small, to keep
             // contrast.
             if (BlobRenderer.Instance.gradientColor.grayscale > 0.7f && ParticleEmission.Instance.size < 40f)
             {
-                baseColor2 = textDark;
+                targetColor = textDark;
             }
-            baseColor = Color.Lerp(baseColor, baseColor2, Time.deltaTime * 2);
+            baseColor = Color.Lerp(baseColor, targetColor, Time.deltaTime * 2);
 
             
             string t = string.Empty;

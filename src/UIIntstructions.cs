@@ -162,7 +162,7 @@ public class UIIntstructions : MonoBehaviour {
 
         // Ramps 0 to 1 during the first second of each 4 second cycle, then stays 1 for the
         // attention pulse.
-        float a = Mathf.Clamp01(Time.time % 4);
+        float pulse = Mathf.Clamp01(Time.time % 4);
 
         if (introText)
         {
@@ -187,20 +187,18 @@ public class UIIntstructions : MonoBehaviour {
 
 
         float t = Time.time * motionSpeed;
-        float r = motionRadius;
         
 
-        float x = Mathf.Sin(t);
         dot.color = circleColor;
         Color attentionColor = circleColor;
-        attentionColor.a *= UIFlow.Instance.menuAlpha * (1-Mathf.Abs(a-0.5f) * 2);
+        attentionColor.a *= UIFlow.Instance.menuAlpha * (1-Mathf.Abs(pulse-0.5f) * 2);
         attention.color = attentionColor;
-        attention.transform.localScale = Vector3.one * Mathf.Lerp(1, 0, a);
+        attention.transform.localScale = Vector3.one * Mathf.Lerp(1, 0, pulse);
         circleColor.a *= 1-UIFlow.Instance.menuAlpha;
         circle.color = circleColor;
 
         // A figure-eight path: x over one cycle of t, y over two.
-        dot.transform.localPosition = circlePos + new Vector3(Mathf.Cos(t) * 2 * r, Mathf.Sin(t * 2) * r,  0);
+        dot.transform.localPosition = circlePos + new Vector3(Mathf.Cos(t) * 2 * motionRadius, Mathf.Sin(t * 2) * motionRadius,  0);
         circle.transform.localScale = Vector3.one * TweenUtils.Elastic(0, 1, circleFade * (1-UIFlow.Instance.menuAlpha), 1);
 
 
