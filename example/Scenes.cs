@@ -149,7 +149,7 @@ public class MenuScene : Scene
 		{
 			sliders[i] = Make<UISliderHelper>(((SliderMode)i).ToString(), canvas, typeof(Slider));
 			sliders[i].sliderMode = (SliderMode)i;
-			sliders[i].maxValue = i == 2 ? 2 : 1;
+			sliders[i].maxValue = sliders[i].sliderMode == SliderMode.TouchTimeout ? 2 : 1;
 			Make<Text>("Value", sliders[i].transform);
 		}
 		Activate();
