@@ -1,5 +1,5 @@
-// A small replacement for the analytics SDK parts that GA_User.cs and MD5Wrapper.cs call. The
-// analytics server is not rebuilt: events are queued in memory and nothing is sent.
+// A small replacement for the analytics SDK parts that GA_User.cs calls. The analytics server is
+// not rebuilt: events are queued in memory and nothing is sent.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -49,6 +49,3 @@ public static class GA_Queue
 		Items.Add(new Item { values = values, category = category, flag = flag });
 	}
 }
-
-[AttributeUsage(AttributeTargets.All)]
-public class NotConvertedAttribute : Attribute { }

@@ -220,6 +220,7 @@ namespace UnityEngine
 	public sealed class ExecuteInEditMode : Attribute { }
 	public sealed class ContextMenu : Attribute { public ContextMenu(string name) { } }
 	public sealed class MultilineAttribute : Attribute { }
+	public sealed class NotConvertedAttribute : Attribute { }
 
 	/// <summary>The host's part of the engine: the frame loop and a reset between runs.</summary>
 	public static class Engine
